@@ -58,6 +58,7 @@ public class DialogAds : DialogExitImplementation, MonoDialog {
 		// The treasure dialog opens only after this one closes, and only when a reward was
 		// granted.
 		if (showTreasureOpenDialog) {
+			showTreasureOpenDialog = false;
 			DialogManager.instance.showTreasureOpened (t);
 		}
 	}

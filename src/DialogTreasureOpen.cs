@@ -26,9 +26,7 @@ public class DialogTreasureOpen : DialogExitImplementation, MonoDialog {
 		for (int i = 0; i < ui_list.Length; i++) {
 			if (ui_list [i].itemType == item) {
 				ui_list [i].objectToShow.SetActive (true);
-				// This appends to the current text, so the description is added after what the
-				// label already holds.
-				textToShow.text = textToShow.text + ui_list [i].description;
+				textToShow.text = ui_list [i].description;
 				textTitle.text = ui_list [i].description;
 			} else {
 				ui_list [i].objectToShow.SetActive (false);

@@ -87,10 +87,11 @@ public class PowerupHUD : MonoBehaviour {
 			showAfterObject ();
 			break;
 		case POWERUP_TYPE.KEY:
+			// A key is used on a gate, not in a level, so it is not spent here.
 			DialogManager.instance.showDialogNA ();
-			break;
+			return;
 		}
-		// Every type that gets here costs one, the key included.
+		// Every type that gets here costs one.
 		thisPowerupItem.count--;
 		thisPowerupItem.SaveData ();
 		refreshUI ();
