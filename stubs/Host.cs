@@ -39,7 +39,7 @@ namespace UnityEngine {
 			Input.down = pressed;
 			pressed = null;
 			MonoBehaviour[] active = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
-			foreach (MonoBehaviour b in active.Where(b => !b.started)) {
+			foreach (MonoBehaviour b in active.Where(b => !b.started && b.gameObject.activeInHierarchy)) {
 				b.started = true;
 				send(b, "Start");
 			}
