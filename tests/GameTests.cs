@@ -108,6 +108,16 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void enoughCoinsOpenTheGate(){
+		foreach (string id in new[] { "MAP_1", "MAP_2", "MAP_3", "MAP_4" }) {
+			PrefsHelper.setFinished (id, 3);
+		}
+		Example.start ();
+		Assert.False (shown ("Gate"));
+		Assert.Equal ("green", material ("Level5"));
+	}
+
+	[Fact]
 	public void shopAdRewardsOnlyAFinishedAd(){
 		Example.start ();
 		run ("click ShopButton", "wait 1.1", "click Ads", "wait 1.1", "click Watch");
@@ -155,20 +165,22 @@ public class GameTests {
 
 	[Fact]
 	public void hudSpendsOnePowerupShowsItsBannerOrOpensTheShop(){
-		give (POWERUP_TYPE.MAGNET);
+		give (POWERUP_TYPE.SLOWMOTION);
 		give (POWERUP_TYPE.KEY);
 		Example.start ();
 		run ("click Level1");
-		PowerupHUD magnet = Example.find ("MAGNET").GetComponent<PowerupHUD> ();
-		run ("click MAGNET");
-		Assert.True (POWERUP.magnetIsActive);
-		Assert.Equal (0, count (POWERUP_TYPE.MAGNET));
-		Assert.True (shown ("MAGNETActivated") && shown ("MAGNETInUse"));
+		PowerupHUD slowMotion = Example.find ("SLOWMOTION").GetComponent<PowerupHUD> ();
+		run ("click SLOWMOTION");
+		Assert.Equal (0.6f, Time.timeScale);
+		Assert.Equal (0, count (POWERUP_TYPE.SLOWMOTION));
+		Assert.True (shown ("SLOWMOTIONActivated") && shown ("SLOWMOTIONInUse"));
 		run ("wait 2.1");
 		Assert.False (shown ("Banner/Panel"));
-		give (POWERUP_TYPE.MAGNET);
-		magnet.doClick ();
-		Assert.Equal (1, count (POWERUP_TYPE.MAGNET));
+		give (POWERUP_TYPE.SLOWMOTION);
+		slowMotion.doClick ();
+		Assert.Equal (1, count (POWERUP_TYPE.SLOWMOTION));
+		run ("key escape", "wait 1.1", "click Restart");
+		Assert.Equal (1, Time.timeScale);
 		run ("click KEY");
 		Assert.True (shown ("NotAvailable"));
 		Assert.Equal (1, count (POWERUP_TYPE.KEY));
@@ -230,10 +242,12 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void adCooldownIsPerPlacementAndTheGateWaitStartsAtTheFirstAsk(){
-		PrefsHelper.setLastAdsDate (Constants.AD_GATE);
-		Assert.False (PrefsHelper.canShowAds (Constants.AD_GATE));
-		Assert.True (PrefsHelper.canShowAds (Constants.AD_SHOP));
+	public void adCooldownHidesTheShopAdAndTheGateWaitStartsAtTheFirstAsk(){
+		PrefsHelper.setLastAdsDate (Constants.AD_SHOP);
+		Assert.True (PrefsHelper.canShowAds (Constants.AD_GATE));
+		Example.start ();
+		run ("click ShopButton");
+		Assert.False (shown ("Shop/Ads"));
 		DateTime opens = PrefsHelper.timeWhenGateOpen ("MAP_5");
 		Assert.InRange (opens - DateTime.Now, TimeSpan.FromHours (23.9), TimeSpan.FromHours (24));
 		Assert.Equal (opens, PrefsHelper.timeWhenGateOpen ("MAP_5"));
