@@ -196,9 +196,11 @@ public class GameTests {
 		Assert.Equal (2, PrefsHelper.getBestCoins ("MAP_2"));
 		Assert.True (shown ("Winner/Stars/Star2"));
 		Assert.False (shown ("Winner/Stars/Star3"));
-		string png = Path.Combine (Application.persistentDataPath, "JustTurnRigh.png");
-		File.Delete (png);
+		foreach (string old in Directory.GetFiles (Application.persistentDataPath, "*.png")) {
+			File.Delete (old);
+		}
 		run ("wait 1.1", "click Share");
+		string png = Assert.Single (Directory.GetFiles (Application.persistentDataPath, "*.png"));
 		Assert.Equal (new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes (png) [0..4]);
 		GameSystem before = GameSystem.instance;
 		run ("click Resume");
