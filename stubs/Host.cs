@@ -97,7 +97,7 @@ namespace UnityEngine {
 			Time.timeScale = 1;
 		}
 
-		internal static bool send(Component c, string name) {
+		internal static void send(Component c, string name) {
 			MethodInfo m;
 			if (!methods.TryGetValue((c.GetType(), name), out m)) {
 				for (Type t = c.GetType(); m == null && t != null; t = t.BaseType) {
@@ -106,7 +106,6 @@ namespace UnityEngine {
 				methods[(c.GetType(), name)] = m;
 			}
 			m?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null);
-			return m != null;
 		}
 
 		internal static void wake(Component c, bool on) {

@@ -118,7 +118,7 @@ namespace UnityEngine {
 			set { localPosition = parent == null ? value : value - parent.position; }
 		}
 
-		public void SetParent(Transform p, bool worldPositionStays = true) {
+		public void SetParent(Transform p) {
 			if (parent != null) {
 				parent.children.Remove(this);
 			}
