@@ -15,9 +15,10 @@ public class DialogGate : DialogExitImplementation, MonoDialog {
 	DateTime timeWhenGateWillOpen;
 	GateItem _gateItem;
 
-	void Start(){
-		// The ad button stays disabled unless an ad is loaded and the cooldown for this placement
-		// allows it.
+	void OnEnable(){
+		// Each time the dialog opens, the ad button is disabled unless an ad is loaded and the
+		// cooldown for this placement allows it.
+		buttonAds.interactable = true;
 		if (!Advertisement.IsReady (Constants.AD_GATE) || !PrefsHelper.canShowAds (Constants.AD_GATE)) {
 			buttonAds.interactable = false;
 		}
@@ -54,7 +55,9 @@ public class DialogGate : DialogExitImplementation, MonoDialog {
 			timeDiff = timeWhenGateWillOpen - DateTime.Now;
 			textTimer.text = secToTime ((int)timeDiff.TotalSeconds);
 			yield return new WaitForSecondsRealtime (1);
-		} while (timeDiff.TotalSeconds > 0);
+			// At zero it waits until it is the top dialog again, so a dialog opened over it is not
+			// closed in its place.
+		} while (timeDiff.TotalSeconds > 0 || !DialogManager.instance.isOnTop (gameObject));
 		ExitDialog ();
 	}
 
@@ -82,7 +85,7 @@ public class DialogGate : DialogExitImplementation, MonoDialog {
 			timeWhenGateWillOpen = timeWhenGateWillOpen.AddHours (-4);
 			_gateItem.updateTimeWhenGateWillOpen (timeWhenGateWillOpen);
 			PrefsHelper.setLastAdsDate (Constants.AD_GATE);
-			// Allows one ad reduction each time this dialog instance starts.
+			// Allows one ad reduction each time this dialog opens.
 			buttonAds.interactable = false;
 			break;
 		case ShowResult.Skipped:

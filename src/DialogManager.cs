@@ -91,6 +91,10 @@ public class DialogManager : MonoBehaviour {
 		return activeDialog != null && activeDialog.Count > 0;
 	}
 		
+	public bool isOnTop(GameObject dialog){
+		return showingDialog () && activeDialog.Peek () == dialog;
+	}
+
 	void Update () {
 		if (Input.GetKeyDown (KeyCode.Escape)) {
 			// Chartboost handles Back first when it has an ad open.

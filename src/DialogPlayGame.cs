@@ -7,11 +7,13 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class DialogPlayGame : DialogExitImplementation, MonoDialog {
 	NewMapData mapData;
+	int mapID;
 	public Text textLabel;
 	public GameObject[] stars;
 
 	public void setupDialog(NewMapData newMapData, int coinsCollected, int mapID){
 		mapData = newMapData;
+		this.mapID = mapID;
 		textLabel.text = "Level " + mapID;
 		// Three slots: those past the map's coin count are hidden, and the rest are lit for each
 		// coin already collected.
@@ -25,6 +27,7 @@ public class DialogPlayGame : DialogExitImplementation, MonoDialog {
 	}
 
 	public void play_onClick(){
+		SceneParams.playMapId = mapID;
 		SceneParams.currentMap = mapData;
 		SceneManager.LoadScene (Constants.GameSceneName);
 	}

@@ -32,6 +32,7 @@ public class DialogWinner : DialogExitImplementation, MonoDialog {
 		Texture2D image = new Texture2D (512, 512, TextureFormat.RGB24, false);
 		image.ReadPixels (new Rect (0, 0, 512, 512), 0, 0);
 		byte[] b = image.EncodeToPNG ();
+		Destroy (image);
 		string dirpath = Path.Combine (Application.persistentDataPath, "JustTurnRigh.png");
 		File.WriteAllBytes (dirpath, b);
 		nativeShare.Share("I've just finished Level "+SceneParams.playMapId+" in JustTurnRight @telvidex \n"

@@ -30,13 +30,14 @@ public class MapButtonItem : ClickableImplementation
         // later calls only.
         if(!force)
         {
+            Messenger.RemoveListener(Constants.M_POWERUP, setEnabledTrue);
             if (map.mapID.Equals(Constants.MAP_WITH_SLOWMO))
             {
                 if (!PrefsHelper.wasTreasureOpened(Constants.MAP_3))
                 {
                     isEnabled = false;
-                    // Stays locked until the power-up message re-enables it; each unforced call
-                    // while locked adds another listener.
+                    // Stays locked until the power-up message re-enables it; one listener at most,
+                    // removed in OnDestroy.
                     Messenger.AddListener(Constants.M_POWERUP, setEnabledTrue);
                 }
             }
@@ -64,6 +65,11 @@ public class MapButtonItem : ClickableImplementation
         for (int i = 0; i < lights.Length; i++) lights[i].SetActive(isEnabled);
         textNumner.gameObject.SetActive(isEnabled);
         canTouchDown = isEnabled;
+    }
+
+    void OnDestroy()
+    {
+        Messenger.RemoveListener(Constants.M_POWERUP, setEnabledTrue);
     }
 
     public void setJustEnabled()

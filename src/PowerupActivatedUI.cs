@@ -24,6 +24,8 @@ public class PowerupActivatedUI : MonoBehaviour {
 				objectsToShow [i].SetActive (false);
 			}
 		}
+		// A newer banner restarts the 2 seconds.
+		StopAllCoroutines ();
 		StartCoroutine (showHideCorutine ());
 	}
 

@@ -95,7 +95,9 @@ public class PowerupHUD : MonoBehaviour {
 		thisPowerupItem.count--;
 		thisPowerupItem.SaveData ();
 		refreshUI ();
-		GameSystem.instance.hideTutorial ();
+		if (GameSystem.instance != null) {
+			GameSystem.instance.hideTutorial ();
+		}
 		FirebaseAnalytics.LogEvent ("POWERUP_USE", type.ToString (), 1);
 	}
 

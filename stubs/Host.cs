@@ -121,8 +121,12 @@ namespace UnityEngine {
 				send(b, on ? "OnEnable" : "OnDisable");
 			}
 			if (!on) {
-				routines.RemoveAll(r => r.owner == b);
+				stopCoroutines(b);
 			}
+		}
+
+		internal static void stopCoroutines(MonoBehaviour b) {
+			routines.RemoveAll(r => r.owner == b);
 		}
 
 		/// <summary>
@@ -146,9 +150,7 @@ namespace UnityEngine {
 			if (g.destroyed) {
 				return;
 			}
-			if (g.activeInHierarchy) {
-				changed(g, false);
-			}
+			g.SetActive(false);
 			kill(g);
 			g.transform.SetParent(null);
 		}

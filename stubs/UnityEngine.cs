@@ -21,7 +21,11 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy(Object obj) {
-			Host.destroying.Add((GameObject)obj);
+			if (obj is GameObject g) {
+				Host.destroying.Add(g);
+			} else {
+				obj.destroyed = true;
+			}
 		}
 
 		public static void DontDestroyOnLoad(Object target) {
@@ -53,6 +57,9 @@ namespace UnityEngine {
 		}
 
 		public void SetActive(bool value) {
+			if (destroyed) {
+				throw new MissingReferenceException("The GameObject " + name + " has been destroyed");
+			}
 			bool was = activeInHierarchy;
 			activeSelf = value;
 			if (was != activeInHierarchy) {
@@ -102,6 +109,14 @@ namespace UnityEngine {
 		public void StartCoroutine(IEnumerator routine) {
 			Host.startCoroutine(this, routine);
 		}
+
+		public void StopAllCoroutines() {
+			Host.stopCoroutines(this);
+		}
+	}
+
+	public class MissingReferenceException : Exception {
+		public MissingReferenceException(string message) : base(message) { }
 	}
 
 	public class ScriptableObject : Object {

@@ -85,8 +85,12 @@ public class GameTests {
 	[Fact]
 	public void gateDialogTakesTimeOffAndUnlocksWithAKey(){
 		finished (1, 2, 3, 4);
+		PrefsHelper.setLastAdsDate (Constants.AD_GATE);
 		Example.start ();
 		Assert.Equal ("disabled", material ("Level5"));
+		run ("click Gate", "key escape");
+		// The ad's cooldown is over by the time the gate opens again.
+		PlayerPrefs.SetString ("ads_" + Constants.AD_GATE, "0");
 		run ("click Gate");
 		Assert.Equal ("2", text ("MissingCoins"));
 		Assert.Matches ("^2[34] : ", text ("Timer"));
@@ -149,6 +153,7 @@ public class GameTests {
 	[Fact]
 	public void mapOpensFinishedLevelsAndLocksMap4UntilTheChest(){
 		finished (1, 2, 3);
+		give (POWERUP_TYPE.MAGNET);
 		Example.start ();
 		run ("wait 0.5");
 		Assert.Equal ("enabled", material ("Level3"));
@@ -161,6 +166,8 @@ public class GameTests {
 		Assert.Equal ("MAP_4", SceneParams.currentMap.mapID);
 		Assert.Equal (7, PrefsHelper.getCameraX ());
 		Assert.True (shown ("Tutorial"));
+		run ("click MAGNET");
+		Assert.False (shown ("Tutorial"));
 	}
 
 	[Fact]
