@@ -30,7 +30,7 @@ public class ButtonSound : MonoBehaviour {
 		refreshButtonImage ();
 		// Music is refreshed after the preference flips so it picks up the new state.
 		MusicPlayer.instance.musicRefresh ();
-		SoundSystem.instance.playSound (0);
+		SoundSystem.instance.playSound (SOUND_ITEM.UI_FIRST_CLICK);
 	}
 
 	void refreshButtonImage(){

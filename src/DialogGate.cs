@@ -115,7 +115,7 @@ public class DialogGate : DialogExitImplementation, MonoDialog {
 			p.SaveData ();
 			actualUnlock ();
 		} else { 
-			DialogManager.instance.showShopDialog (3, true);
+			DialogManager.instance.showShopDialog ((int)POWERUP_TYPE.KEY, true);
 		}
 	}
 

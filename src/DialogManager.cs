@@ -170,7 +170,7 @@ public class DialogManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Tab picks the shop page; callers pass a power-up type or 3.
+	/// Tab picks the shop page; callers pass a power-up type.
 	/// </summary>
 	public void showShopDialog(int tab = 0, bool noChange = false){
 		showDialog (dialogShopInst); 

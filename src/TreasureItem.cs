@@ -61,17 +61,17 @@ public class TreasureItem : ClickableImplementation
         switch (item)
         {
             case TREASURE_ITEMS.MAGNET:
-                PowerUpItem magnet = PowerupLoader.LoadPowerupData(0);
+                PowerUpItem magnet = PowerupLoader.LoadPowerupData((int)POWERUP_TYPE.MAGNET);
                 magnet.count++;
                 magnet.SaveData();
                 break;
             case TREASURE_ITEMS.SLOW_MOTION:
-                PowerUpItem slomo = PowerupLoader.LoadPowerupData(2);
+                PowerUpItem slomo = PowerupLoader.LoadPowerupData((int)POWERUP_TYPE.SLOWMOTION);
                 slomo.count++;
                 slomo.SaveData();
                 break;
             case TREASURE_ITEMS.SHIELD:
-                PowerUpItem shield = PowerupLoader.LoadPowerupData(1);
+                PowerUpItem shield = PowerupLoader.LoadPowerupData((int)POWERUP_TYPE.SHIELD);
                 shield.count++;
                 shield.SaveData();
                 break;
