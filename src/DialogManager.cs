@@ -133,10 +133,9 @@ public class DialogManager : MonoBehaviour {
 		// The backdrop is raised first and the dialog after it, so the backdrop sits right under
 		// the newest dialog.
 		activeBackrop.transform.SetAsLastSibling ();
-		GameObject p = inst;
-		p.SetActive (true);
-		p.transform.SetAsLastSibling ();
-		activeDialog.Push (p);
+		inst.SetActive (true);
+		inst.transform.SetAsLastSibling ();
+		activeDialog.Push (inst);
 		StartCoroutine (enableRaycaterCorutine ());
 	}
 

@@ -21,7 +21,7 @@ public class DialogPlayGame : DialogExitImplementation, MonoDialog {
 			if (i >= mapData.coins) {
 				stars [i].SetActive (false);
 			} else {
-				stars [i].SetActive (coinsCollected > i ? true : false);
+				stars [i].SetActive (coinsCollected > i);
 			}
 		}
 	}
