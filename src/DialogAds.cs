@@ -7,7 +7,7 @@ using UnityEngine.Advertisements;
 /// </summary>
 public class DialogAds : DialogExitImplementation, MonoDialog {
 	bool showTreasureOpenDialog;
-	TREASURE_ITEMS t;
+	TREASURE_ITEMS rewardItem;
 
 	public void doShowAds(){
 		// Set before showing so ExitDialog ignores closes while the ad is on screen.
@@ -31,9 +31,9 @@ public class DialogAds : DialogExitImplementation, MonoDialog {
 			p.count++;
 			p.SaveData ();
 			switch ((POWERUP_TYPE)p.id) {
-			case POWERUP_TYPE.MAGNET:t = TREASURE_ITEMS.MAGNET;break;
-			case POWERUP_TYPE.SHIELD:t = TREASURE_ITEMS.SHIELD;break;
-			case POWERUP_TYPE.SLOWMOTION:t = TREASURE_ITEMS.SLOW_MOTION;break;
+			case POWERUP_TYPE.MAGNET:rewardItem = TREASURE_ITEMS.MAGNET;break;
+			case POWERUP_TYPE.SHIELD:rewardItem = TREASURE_ITEMS.SHIELD;break;
+			case POWERUP_TYPE.SLOWMOTION:rewardItem = TREASURE_ITEMS.SLOW_MOTION;break;
 			}
 			showTreasureOpenDialog = true;
 			break;
@@ -59,7 +59,7 @@ public class DialogAds : DialogExitImplementation, MonoDialog {
 		// granted.
 		if (showTreasureOpenDialog) {
 			showTreasureOpenDialog = false;
-			DialogManager.instance.showTreasureOpened (t);
+			DialogManager.instance.showTreasureOpened (rewardItem);
 		}
 	}
 }

@@ -7,9 +7,9 @@ public class ItemsToShow{
 	public GameObject objectToShow;
 	public string description;
 
-	public ItemsToShow(TREASURE_ITEMS itemType, GameObject objects){
+	public ItemsToShow(TREASURE_ITEMS itemType, GameObject objectToShow){
 		this.itemType=itemType;
-		this.objectToShow=objects;
+		this.objectToShow=objectToShow;
 	}
 }
 
